@@ -13,7 +13,8 @@ public class GameManager : MonoBehaviour {
 		Lose,
 		LostAllLives,
 		Pause,
-		Again
+		Again,
+		Prepare = Start
 	};
 
 	public GameState CurrentGameState = GameState.Start;
@@ -172,7 +173,7 @@ public class GameManager : MonoBehaviour {
 		int stars = PlayerPrefs.GetInt (LevelsManager.Instance.LevelNumber.ToString ());
 		if (stars == 0 || stars == 1) {
 			PlayerPrefs.SetInt (LevelsManager.Instance.LevelNumber.ToString (), LevelsManager.Instance.GetStarsLevel () + 1);
-		} else if (LevelsManager.Instance.GetStarsLevel () > stars) {
+		} else if (LevelsManager.Instance.GetStarsLevel () + 1 > stars) {
 			PlayerPrefs.SetInt (LevelsManager.Instance.LevelNumber.ToString (), LevelsManager.Instance.GetStarsLevel () + 1);
 		}
 
