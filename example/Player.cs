@@ -83,7 +83,7 @@ public static class Player
         Frames(1);
     }
 
-    public static GameObject Find(string name) => Engine.Scene().FirstOrDefault(g => g.name.StartsWith(name) && g.activeInHierarchy);
+    public static GameObject Find(string name) => Engine.Scene().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
     public static GameObject Ball => GameObject.FindGameObjectWithTag("Ball");
     public static GameObject Bonus(string name) => Engine.Scene().FirstOrDefault(g => g.GetComponent<BounusMove>() != null && g.name.StartsWith(name));
 
@@ -110,6 +110,7 @@ public static class Player
     public static string Show()
     {
         var s = new StringBuilder($"== {Engine.sceneName} ==\n");
+        if (Engine.sceneName == "Map") s.Append($"camera y: {Camera.main.transform.position.y:F2}\n");
         var scene = Engine.Scene().Where(g => g.activeInHierarchy).ToList();
         var game = GameManager.Instance;
         if (Engine.sceneName == "Game" && game != null)
