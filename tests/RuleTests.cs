@@ -26,6 +26,9 @@ public class RuleTests
         Assert.Equal(bricks - 1, game.bricksNumber);
         Go.Hit(2, 6);
         Go.Hit(2, 6);
+        Player.Contact(Player.Ball, Go.Paddle);
+        Go.Hit(2, 6);
+        Go.Hit(2, 6);
         Assert.Equal(Block_Script.TypeBrick.block, Type(2, 6));
         Assert.Equal(200, game.Score);
         Assert.False(Player.Brick(2, 6).GetComponent<BoxCollider2D>().isTrigger);
