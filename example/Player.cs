@@ -125,9 +125,9 @@ public static class Player
         foreach (var g in scene)
         {
             var name = (g.transform.parent != null ? g.transform.parent.gameObject.name + "/" : "") + g.name;
-            if (g.GetComponent<Text>() != null) s.Append($"{name}: {g.GetComponent<Text>().text}\n");
-            if (g.GetComponent<Slider>() != null) s.Append($"{name}: {g.GetComponent<Slider>().value}/{g.GetComponent<Slider>().maxValue}\n");
-            if (g.GetComponent<Image>() != null) s.Append($"{name} [{g.GetComponent<Image>().sprite}]\n");
+            if (g.GetComponent<Text>() is Text text) s.Append($"{name}: {text.text}\n");
+            if (g.GetComponent<Slider>() is Slider slider) s.Append($"{name}: {slider.value}/{slider.maxValue}\n");
+            if (g.GetComponent<Image>() is Image image) s.Append($"{name} [{image.sprite}]\n");
         }
         if (SoundManager.Instance != null)
         {
