@@ -110,7 +110,7 @@ public static class Player
     public static string Show()
     {
         var s = new StringBuilder($"== {Engine.sceneName} ==\n");
-        if (Engine.sceneName == "Map") s.Append($"camera y: {Camera.main.transform.position.y:F2}\n");
+        if (Engine.sceneName == "Map") s.Append($"camera: {Camera.main.transform.position}\n");
         var scene = Engine.Scene().Where(g => g.activeInHierarchy).ToList();
         var game = GameManager.Instance;
         if (Engine.sceneName == "Game" && game != null)

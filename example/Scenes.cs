@@ -75,6 +75,7 @@ public static class Scenes
     static void BuildMap()
     {
         var camera = Obj("Main Camera", tag: "MainCamera");
+        camera.transform.position = new Vector3(0, 0, -10);
         var mapCamera = camera.AddComponent<MapCamera>();
         mapCamera.Camera = camera.AddComponent<Camera>();
         mapCamera.speed = 0.01f;

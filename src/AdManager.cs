@@ -16,6 +16,9 @@ public class AdManager : MonoBehaviour {
     void Start () {
         // Instance is only assigned here in Start, so other scripts can reach it only after this
         // Start has run.
+        if (Instance != null) {
+            return;
+        }
         Instance = this;
         DontDestroyOnLoad(gameObject);
 

@@ -53,8 +53,10 @@ public class GameManager : MonoBehaviour {
 		CurrentGameState = GameState.Start;
 
 		int currLevel = PlayerPrefs.GetInt("CurrentLevel");
-		if( currLevel == 0 )
+		if( currLevel == 0 ) {
+			currLevel = 1;
 			PlayerPrefs.SetInt("CurrentLevel", 1);
+		}
 		LevelsManager.Instance.GetLevel(currLevel);
 		
 		allBricks = GameObject.FindGameObjectsWithTag("Brick");
@@ -362,7 +364,7 @@ public class GameManager : MonoBehaviour {
 
 	void ReturnPaddleScale()
 	{
-		paddle.transform.localScale = new Vector3 (paddle.transform.localScale.x * 0.8f, paddle.transform.localScale.y, paddle.transform.localScale.z);
+		paddle.transform.localScale = new Vector3 (paddle.transform.localScale.x / 1.2f, paddle.transform.localScale.y, paddle.transform.localScale.z);
 		paddleIsLarge = false;
 	}
 

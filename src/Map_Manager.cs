@@ -78,6 +78,12 @@ public class Map_Manager : MonoBehaviour {
        levelText.text =currentLevel.ToString();
         targetScore.text = PlayerPrefs.GetInt("TargetLevel"+currentLevel.ToString()).ToString();
         int score  =  PlayerPrefs.GetInt(currentLevel.ToString());
+        if (score < 2)
+        {
+            star1.gameObject.SetActive(false);
+            star2.gameObject.SetActive(false);
+            star3.gameObject.SetActive(false);
+        }
 	  if (score ==2)
 	  {
 		   star1.gameObject.SetActive(true);

@@ -16,7 +16,7 @@ public class UnityAds : MonoBehaviour {
     public void ShowVideo() {
         if (Application.platform == RuntimePlatform.Android)
             {
-                if (Advertisement.IsReady())
+                if (Advertisement.IsReady("rewardedVideo"))
                 {
                     Advertisement.Show("rewardedVideo", new ShowOptions {resultCallback = HandleAdResult});
 

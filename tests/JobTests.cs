@@ -89,6 +89,7 @@ public class JobTests
     {
         Player.Begin();
         PlayerPrefs.SetInt("1", 4);
+        PlayerPrefs.SetInt("2", 1);
         Player.Press("Play");
         Player.Level(1);
         Assert.Equal("1", Go.Text("LevelNumber"));
@@ -96,6 +97,8 @@ public class JobTests
         Assert.True(Map_Manager.Instance.star3.gameObject.active);
         Player.Press("Close");
         Assert.False(Go.Shows("PlayPanel"));
+        Player.Level(2);
+        Assert.False(Map_Manager.Instance.star1.gameObject.active);
         Player.Drag(-300);
         Player.Level(1);
         Player.Press("Play");
@@ -116,6 +119,7 @@ public class JobTests
         Assert.Equal(12f, y(), 3);
         Player.Drag(3000);
         Assert.Equal(0f, y(), 3);
+        Assert.Equal(-10f, Camera.main.transform.position.z);
         Player.Drag(-500);
         Player.Level(1);
         Player.Press("Play");
@@ -189,6 +193,9 @@ public class JobTests
         Assert.True(Player.Ball.GetComponent<BallScript>().fireBall.active);
         Assert.All(bricks, b => Assert.Equal(b.CurrentType != Block_Script.TypeBrick.block, b.GetComponent<BoxCollider2D>().isTrigger));
         Assert.Equal(0, PlayerPrefs.GetInt("Limit"));
+        Engine.Begin("Game");
+        Player.Frames(1);
+        Assert.Equal(1, LevelsManager.Instance.LevelNumber);
     }
 
     [Fact]
@@ -210,7 +217,7 @@ public class JobTests
         Assert.False(Player.Brick(1, 4).GetComponent<BoxCollider2D>().isTrigger);
         Assert.Equal(0.72f, Go.Paddle.transform.localScale.x, 3);
         Player.Wait(15);
-        Assert.Equal(0.576f, Go.Paddle.transform.localScale.x, 3);
+        Assert.Equal(0.6f, Go.Paddle.transform.localScale.x, 3);
     }
 
     [Fact]
@@ -270,7 +277,7 @@ public class JobTests
         Go.Catch(game.BScale);
         Assert.Equal(0.72f, Go.Paddle.transform.localScale.x, 3);
         Player.Wait(18);
-        Assert.Equal(0.576f, Go.Paddle.transform.localScale.x, 3);
+        Assert.Equal(0.6f, Go.Paddle.transform.localScale.x, 3);
         Player.Contact((GameObject)UnityEngine.Object.Instantiate(game.BStar, Vector3.zero, Quaternion.identity), Go.Floor);
         Assert.Null(Player.Bonus("Star"));
         UnityEngine.Object.Instantiate(game.BLive, Vector3.zero, Quaternion.identity);
