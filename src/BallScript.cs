@@ -20,16 +20,15 @@ public class BallScript : MonoBehaviour {
     private int countHitBlock;
 
     /// <summary>
-    /// Despite its name, this holds the position captured on the first paused frame; zero means
-    /// nothing is captured yet.
+    /// The position captured on the first paused frame; zero means nothing is captured yet.
     /// </summary>
-    private Vector3 velocityTemp;
+    private Vector3 pausedPosition;
 
 	// Use this for initialization
 	void Start () {
         GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         isFireBall = false;
-        velocityTemp = Vector2.zero;
+        pausedPosition = Vector2.zero;
     }
 
     // Update is called once per frame
@@ -37,9 +36,9 @@ public class BallScript : MonoBehaviour {
         Vector2 dir = GetComponent<Rigidbody2D>().velocity;
         if (GameManager.Instance.CurrentGameState == GameManager.GameState.Playing)
         {
-            if (velocityTemp != Vector3.zero)
+            if (pausedPosition != Vector3.zero)
             {
-                velocityTemp = Vector3.zero;
+                pausedPosition = Vector3.zero;
             }
 
             // A third block hit in a row triggers a random relaunch, which also resets the count.
@@ -77,11 +76,11 @@ public class BallScript : MonoBehaviour {
         }
         else if (GameManager.Instance.CurrentGameState == GameManager.GameState.Pause)
         {
-            if (velocityTemp == Vector3.zero)
+            if (pausedPosition == Vector3.zero)
             {
-                velocityTemp = transform.position;
+                pausedPosition = transform.position;
             }
-            transform.position = velocityTemp;
+            transform.position = pausedPosition;
             print(transform.position);
         }      
     }
@@ -142,7 +141,7 @@ public class BallScript : MonoBehaviour {
         if (col.gameObject.tag == "Paddle")
         {
             Vector2 v1 = col.transform.position;
-            Vector2  v2 = (Vector2)gameObject.transform.position;
+            Vector2  v2 = gameObject.transform.position;
             // The ball is aimed from the paddle centre to the ball centre. Paddle (0,-4) and ball
             // (1,-3.5) give direction (0.89,0.45), and times SpeedY 5 that is (4.47,2.24), so hits
             // near the edge go wide.
