@@ -24,7 +24,6 @@ public class MapCamera : MonoBehaviour {
             cam.transform.position = new Vector3(cam.transform.position.x, startMap, cam.transform.position.z);
         }
         currenPos = cam.transform.position;
-        curPosition = curPosition;
     }
 
     public void Update() {

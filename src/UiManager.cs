@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Collections;
 using UnityEngine.UI;
-using System;
 using UnityEngine.Events;
 
 public class UiManager : MonoBehaviour
@@ -49,8 +48,8 @@ public class UiManager : MonoBehaviour
     IEnumerator Init(float waitTime) {
         
         yield return new WaitForSeconds(waitTime);
-        level.text = Convert.ToInt32(LevelsManager.Instance.LevelNumber).ToString();
-        limit.text = Convert.ToInt32(LevelsManager.Instance.LimitLevel).ToString();
+        level.text = LevelsManager.Instance.LevelNumber.ToString();
+        limit.text = LevelsManager.Instance.LimitLevel.ToString();
         targetstar1 = LevelsManager.Instance.TargetStar1;
         targetstar2 = LevelsManager.Instance.TargetStar2;
         targetstar3 = LevelsManager.Instance.TargetStar3;
@@ -87,7 +86,7 @@ public class UiManager : MonoBehaviour
         }
         if (LevelsManager.Instance.LimitLevel >= 0)
         {
-            limit.text = Convert.ToInt32(LevelsManager.Instance.LimitLevel).ToString();
+            limit.text = LevelsManager.Instance.LimitLevel.ToString();
             
         }
         int score = GameManager.Instance.Score;
